@@ -67,7 +67,7 @@ namespace WindowsFormsApp1
         {
             Console.WriteLine(args.Button);
             if (args.Button == MouseButtons.Right) MessageBox.Show("hey", "Button was right clicked");
-            else if (args.Button == MouseButtons.Left) MessageBox.Show("hey", "Button was left clicked and location is "+ args.X + args.Y);
+            else if (args.Button == MouseButtons.Left) MessageBox.Show("hey", "Button was left clicked and location is "+ args.X + ", " + args.Y);
             else if (args.Button == MouseButtons.Middle) 
             {
                 MessageBox.Show("hey", "Button was middle clicked");

@@ -113,7 +113,7 @@ namespace WindowsFormsApp1.Tests
             Form fm = Start();
             Button ok = Buttons(fm)[0];
             Raise(ok, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 7, 0));
-            CloseBox("Button was left clicked and location is 57");
+            CloseBox("Button was left clicked and location is 5, 7");
             Raise(ok, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 5, 7, 0));
             CloseBox("Button was right clicked");
             Raise(ok, "OnMouseDown", new MouseEventArgs(MouseButtons.Middle, 1, 5, 7, 0));
